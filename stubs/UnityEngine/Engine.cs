@@ -108,7 +108,11 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 
-		public void SetAsLastSibling() { parent = parent; }
+		public void SetAsLastSibling()
+		{
+			parent.children.Remove(this);
+			parent.children.Add(this);
+		}
 
 		public void Rotate(float x, float y, float z) { eulerAngles = new Vector3(eulerAngles.x + x, eulerAngles.y + y, eulerAngles.z + z); }
 
