@@ -115,7 +115,7 @@ public class GameTests : SceneTest
 		Assert.False(Shown("Canvas Pause"));
 
 		Play();
-		Run("tap " + Program.Point(GameObject.Find("ButtonPause").transform.position).Replace(',', ' '));
+		Tap(GameObject.Find("ButtonPause").transform);
 		Assert.True(Shown("Canvas Pause"));
 		string time = Text("GameTimeText");
 		int cells = grid.GetScore(GameManager.COLOR_INCL_ALL);
