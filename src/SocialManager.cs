@@ -177,6 +177,9 @@ public class SocialManager : MonoBehaviour {
 
 			if(return_menu != 0)
 			{
+				if(!Social.localUser.authenticated) // sign-in failed or was cancelled: no second one
+					return_menu = 0;
+				
 				if(return_menu == 1)
 					ShowLeaderboards(leader_target);
 				else if(return_menu == 2)

@@ -85,6 +85,14 @@ public class SettingsTests : SceneTest
 	[Fact]
 	public void AchievementsAndLeaderboardsSignInFirstThenShowWhatWasReported()
 	{
+		PlayGamesPlatform.Instance.cancelSignIn = true;
+		Run("press Game ShowLeaderboards");
+		Run("wait 1.1");
+		Assert.False(Shown("Canvas Progress"));
+		Assert.True(Shown("Canvas Start"));
+		Assert.Single(Regex.Matches(Printed, "signing in"));
+		PlayGamesPlatform.Instance.cancelSignIn = false;
+
 		Run("press Game ShowAchievements");
 		Assert.True(Shown("Canvas Progress"));
 		Run("wait 1.1");

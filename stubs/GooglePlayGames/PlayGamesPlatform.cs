@@ -1,4 +1,5 @@
-// Stand-in for the Play Games sign-in service (not the plug-in): sign-in succeeds a second later;
+// Stand-in for the Play Games sign-in service (not the plug-in): sign-in succeeds a second later,
+// unless cancelSignIn is set (the player closes the sign-in screen);
 // achievements and scores reported while signed in are kept, refused while signed out; the
 // achievement and leaderboard screens print what was kept.
 using System;
@@ -31,6 +32,7 @@ namespace GooglePlayGames
 		private Dictionary<string, List<long>> scores = new Dictionary<string, List<long>>();
 
 		public bool authenticated { get; private set; }
+		public bool cancelSignIn;
 		public ILocalUser localUser => this;
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { Instance = new PlayGamesPlatform(); }
@@ -44,7 +46,7 @@ namespace GooglePlayGames
 		public void Authenticate(Action<bool> callback)
 		{
 			Log("signing in");
-			Host.Delay(1.0f, () => { authenticated = true; Log("signed in"); callback(true); });
+			Host.Delay(1.0f, () => { authenticated = !cancelSignIn; Log(authenticated ? "signed in" : "sign-in cancelled"); callback(authenticated); });
 		}
 
 		public void SignOut()
