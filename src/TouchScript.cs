@@ -25,7 +25,7 @@ public class TouchScript :MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.touchCount > 0)
+        if (Input.touchCount > touchNo)
         {
             if (Input.GetTouch(touchNo).phase == TouchPhase.Began && !gm.paused)
             {

@@ -47,6 +47,7 @@ public class GameTests : SceneTest
 	[Fact]
 	public void TapClearsTheCellUnderItAndNothingOnABlankSpot()
 	{
+		new GameObject("Touch 2").AddComponent<TouchScript>().touchNo = 1;
 		Play();
 		Transform cell = Cells(false).First();
 		Tap(cell);
