@@ -106,9 +106,9 @@ public class GameManager : MonoBehaviour {
 		canvas_gameover.GetComponent<Canvas>().enabled = false;
 		
 		if (Screen.width < TARGET_SCREEN_WIDTH_MIN) {
-			GameObject sprite_size_write = Instantiate(Resources.Load("SpritePackager_S"), new Vector3 (0f, 0f, 0f), Quaternion.identity) as GameObject;
+			Instantiate(Resources.Load("SpritePackager_S"), new Vector3 (0f, 0f, 0f), Quaternion.identity);
 		} else if (Screen.width > TARGET_SCREEN_WIDTH_MAX) {
-			GameObject sprite_size_write = Instantiate(Resources.Load("SpritePackager_L"), new Vector3 (0f, 0f, 0f), Quaternion.identity) as GameObject;
+			Instantiate(Resources.Load("SpritePackager_L"), new Vector3 (0f, 0f, 0f), Quaternion.identity);
 		}
 		
 		advert.RunBannerAd();
@@ -210,7 +210,7 @@ public class GameManager : MonoBehaviour {
 
 		canvas.transform.Find("ButtonPause").gameObject.SetActive(false);
 		
-		canvas_gameover.transform.Find("ImageSmile").GetComponent<Image>().sprite = (win == true) ? smile_sprite.FirstOrDefault() : smile_sprite.LastOrDefault();
+		canvas_gameover.transform.Find("ImageSmile").GetComponent<Image>().sprite = win ? smile_sprite.FirstOrDefault() : smile_sprite.LastOrDefault();
 		
 		float curr_best = PlayerPrefs.GetFloat("BEST_TIME");
 		
@@ -236,7 +236,7 @@ public class GameManager : MonoBehaviour {
 			
 			social.CheckWinAchievements(game_time);
 			
-			social.IncrementAchievement("ACHIEVEMENT_ID_5", 1);
+			social.IncrementAchievement(SocialManager.ACHIEVE_5, 1);
 		} else {
 			analytics.LogEvent("Game", "Lose", "Lost Game", Mathf.RoundToInt(game_time * 1000.0f));
 			analytics.LogEvent("Touches", "Lose", "Lost Game Touch Count", touch_count);
@@ -358,11 +358,9 @@ public class GameManager : MonoBehaviour {
 			audioParentIter.transform.GetChild(0).SetAsLastSibling();
 		}
 		
-		int bool_int = enabled ? 0 : 1;
-		
 		print("Audio on: " + enabled);
 		
-		PlayerPrefs.SetInt("AUDIO_SETTING", bool_int);
+		PlayerPrefs.SetInt("AUDIO_SETTING", enabled ? 0 : 1);
 	}
 	
 	public void ChangeTheme(int theme)
