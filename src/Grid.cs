@@ -86,15 +86,15 @@ public class Grid
             // With check_excl, the theme color is forced until it holds 4 cells. Then each
             // remaining color from color_list is used once, then any color until the theme holds
             // 12 cells, then only the other colors.
-            if(GetScore(1) < MIN_COLOR_CELLS)
+            if(GetScore(GameManager.COLOR_DEFAULT_ONLY) < MIN_COLOR_CELLS)
             {
                 color = default_color;
-            } else if (GetScore(1) >= MIN_COLOR_CELLS && color_list.Count > 0)
+            } else if (GetScore(GameManager.COLOR_DEFAULT_ONLY) >= MIN_COLOR_CELLS && color_list.Count > 0)
             {
                 color = color_list.ElementAt(0);
                 color_list.RemoveAt(0);
             }
-            else if (GetScore(1) >= MIN_COLOR_CELLS && GetScore(1) < MAX_COLOR_CELLS)
+            else if (GetScore(GameManager.COLOR_DEFAULT_ONLY) >= MIN_COLOR_CELLS && GetScore(GameManager.COLOR_DEFAULT_ONLY) < MAX_COLOR_CELLS)
             {
                 color = color_prob.Test();
             }
@@ -211,20 +211,20 @@ public class Grid
 	}
 
 	/// <summary>
-	/// 1 counts theme-color cells, 2 counts other colors and 3 counts all shown cells. Any other
-	/// value returns 0.
+	/// GameManager's COLOR_DEFAULT_ONLY counts theme-color cells, COLOR_EXCL_DEFAULT other colors
+	/// and COLOR_INCL_ALL all shown cells. Any other value returns 0.
 	/// </summary>
 	public int GetScore(int match) {
 		int score = 0;
-		if (match == 1) {
+		if (match == GameManager.COLOR_DEFAULT_ONLY) {
 			foreach (int cell in cell_match) {
 				if (cell == Cell.TYPE_HONEY_SHOW) { score++; }
 			}
-		} else if (match == 2) {
+		} else if (match == GameManager.COLOR_EXCL_DEFAULT) {
 			foreach (int cell in cell_unmatch_type) {
 				if (cell == Cell.TYPE_HONEY_SHOW) { score++; }
 			}
-		} else if (match == 3) {
+		} else if (match == GameManager.COLOR_INCL_ALL) {
 			foreach (int cell in cell_type) {
 				if (cell == Cell.TYPE_HONEY_SHOW) { score++; }
 			}
@@ -283,7 +283,7 @@ public class Grid
 	private List<List<int>> FindAvail(int result) {
 		// Codes above 200 are horizontal. For example, 203 gives length 3, which MAX_CELL_LENGTH
 		// then caps to 0. The fallback 10 gives a negative length, and the search returns empty.
-		bool horiz = result > Cell.BASE_H ? true : false;
+		bool horiz = result > Cell.BASE_H;
 		int line_length = horiz ? result - Cell.BASE_H : result - Cell.BASE_V;
 		line_length = Mathf.Min (MAX_CELL_LENGTH, line_length);
 		// Falls back to shorter lines when no line of the requested length fits.
@@ -304,7 +304,7 @@ public class Grid
 		List<List<int>> available = new List<List<int>> ();
 		int coef = horiz ? 1 : cols;
 		// A length below 1 lists every blank cell as its own one-cell line.
-		bool single = len < 1 ? true : false;
+		bool single = len < 1;
 		for (int cell_no = 0; cell_no < cell_type.Length; cell_no++) {
 			if (cell_type[cell_no] == Cell.TYPE_HONEY_BLANK) {
 				if (!single) {
