@@ -41,10 +41,10 @@ public class Cell
         GameObject cellObj;
         // The prefab size follows screen width: 380 and below is small, 750 and above is full
         // size.
-        if (Screen.width <= 380)
+        if (Screen.width <= GameManager.TARGET_SCREEN_WIDTH_MIN)
         {
             cellObj = Object.Instantiate(Resources.Load("circle_small"), new Vector3(pos_x, pos_y, 0.0f), Quaternion.identity) as GameObject;
-        } else if(Screen.width >= 750)
+        } else if(Screen.width >= GameManager.TARGET_SCREEN_WIDTH_MAX)
         {
             cellObj = Object.Instantiate(Resources.Load("circle"), new Vector3(pos_x, pos_y, 0.0f), Quaternion.identity) as GameObject;
         } else
