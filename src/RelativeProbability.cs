@@ -26,11 +26,11 @@ public class RelativeProbability
         return probabilities.ElementAt(index);
     }
 
-    public Probability GetProbabilityById(int index)
+    public Probability GetProbabilityById(int id)
     {
         foreach (Probability prob in probabilities)
         {
-            if (prob.id == index) { return prob; }
+            if (prob.id == id) { return prob; }
         }
         // An id that is not found returns the first entry.
         return probabilities.FirstOrDefault();
@@ -39,7 +39,7 @@ public class RelativeProbability
     public int Test()
     {
         // With weights 1 and 3 the roll falls in 0 to 4, and rolls below 1 pick the first entry.
-        float rand = UnityEngine.Random.value * GetSummary();
+        float rand = UnityEngine.Random.value * GetSum();
         float x = 0;
         foreach (Probability prob in probabilities)
         {
@@ -63,7 +63,7 @@ public class RelativeProbability
         return 10;
     }
 
-    private float GetSummary()
+    private float GetSum()
     {
         float sum = 0;
         foreach (Probability prob in probabilities)
