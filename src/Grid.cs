@@ -67,8 +67,8 @@ public class Grid
 	}
 
 	public void AddCorner(float x, float y) {
-		GameObject cellObj = Object.Instantiate (Resources.Load ("corner"), new Vector3 (x, y, 0.0f), Quaternion.identity) as GameObject;
-		cellObj.transform.parent = corners;
+		GameObject cornerObj = Object.Instantiate (Resources.Load ("corner"), new Vector3 (x, y, 0.0f), Quaternion.identity) as GameObject;
+		cornerObj.transform.parent = corners;
 	}
 		
 	/// <summary>
